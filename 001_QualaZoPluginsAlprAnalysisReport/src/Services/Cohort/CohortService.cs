@@ -12,7 +12,6 @@ using QualaZo.Plugins.AlprAnalysisReports.Common.Core;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Dto;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Entities.Cohort;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Extensions;
-using QualaZo.Plugins.AlprAnalysisReports.Common.Injection;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Services;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Converters;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Entities;
@@ -51,7 +50,7 @@ public sealed class CohortService : ICohortService
     }
 
     /// <inheritdoc cref="ICohortService"/>
-    public async Task<(bool succeeded, DataTable results)> TryRetrieveAssociationsAsync(
+    public async Task<(bool Success, DataTable DataTable)> TryRetrieveAssociationsAsync(
         CustomQueryWrapper customQuery,
         CancellationToken token)
     {

@@ -16,10 +16,10 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Services.Cohort
         void FindLprReadAssociations(IList<LprRead> lprReads,
                                      LprRead targetLprRead,
                                      CohortReportFiltersDto customFilter,
-                                     IDictionary<string, (int Occurrences, IList<int> Indices)> occurrencePerLicensePlate);
+                                     IDictionary<string, (int occurrence, IList<int> indexes)> occurrencePerLicensePlate);
 
         IList<LprRead> ConsolidateAssociations(
-            IDictionary<string, (int Occurrences, IList<int> Indices)> occurrencePerLicensePlate,
+            IDictionary<string, (int occurrence, IList<int> indexes)> occurrencePerLicensePlate,
             IList<LprRead> lprReads,
             int minOccurrences);
     }

@@ -6,7 +6,6 @@
  */
 using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Core;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices;
-using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Entities.Core;
 
 namespace QualaZo.Plugins.AlprAnalysisReports.Server.Services.Persistence
 {
