@@ -74,13 +74,16 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
             var data = new ActivityTrailConverter().ToData(new ActivityTrail { InitiatorEntityName = "operator" });
             var (insertClause, _) = SqlQueryHelper.BuildInsertClause(data);
 
-            Assert.Contains("CREATE DATABASE [AlprReports]", script);
+            Assert.StartsWith("--Create database\nCREATE DATABASE [AlprReports]\nGO\n\n--Switch database\nUSE [AlprReports]\n", script.Replace("\r\n", "\n"));
             Assert.DoesNotContain("DATABASE_NAME", script);
-            Assert.Contains($"CREATE TABLE [{nameof(ActivityTrail)}]", script);
-            Assert.Contains("[Id] bigint NOT NULL IDENTITY(1,1)", script);
+            Assert.Contains("CREATE TABLE [ActivityTrails] (", script);
+            var tableStart = script.IndexOf($"CREATE TABLE [{nameof(ActivityTrail)}] (", StringComparison.Ordinal);
+            Assert.True(tableStart >= 0);
+            var table = script.Substring(tableStart, script.IndexOf("GO", tableStart, StringComparison.Ordinal) - tableStart);
+            Assert.Contains("[Id] bigint NOT NULL IDENTITY(1,1)", table);
             foreach (var property in typeof(ActivityTrailData).GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                Assert.Contains($"[{property.Name}]", script);
+                Assert.Contains($"[{property.Name}]", table);
             }
 
             Assert.Equal("(InitiatorEntityId,InitiatorEntityName,Description,CreatedOn,ModifiedOn) VALUES (@1,@2,@3,@4,@5)", insertClause);

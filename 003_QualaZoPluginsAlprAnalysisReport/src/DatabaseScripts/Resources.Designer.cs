@@ -59,15 +59,16 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DatabaseScripts
         ///
         ///--Add tables
         ///
-        ///-- Table: [ActivityTrail]
-        ///CREATE TABLE [ActivityTrail] (
-        ///    [Id] bigint NOT NULL IDENTITY(1,1),
+        ///-- Table: [ActivityTrails]
+        ///CREATE TABLE [ActivityTrails] (
+        ///    [Id] bigint  NOT NULL IDENTITY(1,1),
         ///    [CreatedOn] datetime2 NOT NULL,
         ///    [ModifiedOn] datetime2 NOT NULL,
-        ///    [InitiatorEntityId] uniqueidentifier NOT NULL,
-        ///    [InitiatorEntityName] nvarchar(256) NULL,
-        ///    [Description] nvarchar(max) NULL,
-        ///  [rest of string was truncated]&quot;;.
+        ///    [Timestamp] bigint  NOT NULL,
+        ///    [GlobalActivityTrailSchemaVersion] int  NOT NULL,
+        ///    [AvailabilityStatus] int  NOT NULL,
+        ///    [AvailabilityFailure] nvarchar(2048) NULL,
+        ///    [ActivityTrailData] varbi [rest of string was truncated]&quot;;.
         /// </summary>
         internal static string CreateDatabase {
             get {
