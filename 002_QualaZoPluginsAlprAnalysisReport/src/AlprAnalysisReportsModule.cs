@@ -1,7 +1,8 @@
 /*
  * The workspace module that the platform's client loads. On load it hooks the client assembly
- * resolver, then registers the cohort and speed report pages, both tile view builders and both
- * content builders with the workspace; on unload it undoes that in reverse.
+ * resolver, then registers the cohort and speed report pages, and initializes both tile view
+ * builders and both content builders with the workspace before registering them; on unload it
+ * undoes that in reverse.
  */
 namespace QualaZo.Plugins.AlprAnalysisReports.Client
 {
@@ -37,7 +38,11 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client
             _components.Add(new SpeedTileViewBuilder());
             _components.Add(new CohortTileContentBuilder());
             _components.Add(new SpeedTileContentBuilder());
-            _components.ForEach(Workspace.Components.Register);
+            foreach (var component in _components)
+            {
+                component.Initialize(Workspace);
+                Workspace.Components.Register(component);
+            }
         }
 
         /// <inheritdoc />

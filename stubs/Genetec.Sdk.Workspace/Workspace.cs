@@ -32,7 +32,7 @@ namespace Genetec.Sdk.Workspace
     {
         protected Workspace Workspace { get; private set; }
 
-        internal void Initialize(Workspace workspace)
+        public void Initialize(Workspace workspace)
         {
             Workspace = workspace;
             Initialize();
@@ -58,7 +58,6 @@ namespace Genetec.Sdk.Workspace
         public void Register(Component component)
         {
             _components.Add(component);
-            component.Initialize(_workspace);
         }
 
         public void Unregister(Component component) => _components.Remove(component);

@@ -1,7 +1,8 @@
 /*
  * Stand-in for the platform SDK (not served): an engine that holds its own entities (LPR units,
  * roles) and plate reads, with the report, entity, request and security managers that the
- * plug-in reaches through it.
+ * plug-in reaches through it. An entity is found by its guid at once; listed by type, only the
+ * entities that a configuration query has loaded into the engine's cache come back.
  */
 using System;
 using System.Collections.Concurrent;
@@ -57,6 +58,7 @@ namespace Genetec.Sdk
     public sealed class Engine : IEngine, INotifyEntityInvalidated, INotifyEntityRemoved
     {
         private readonly ConcurrentDictionary<Guid, Entity> _entities = new ConcurrentDictionary<Guid, Entity>();
+        private readonly ConcurrentDictionary<Guid, Entity> _cache = new ConcurrentDictionary<Guid, Entity>();
         private readonly ConcurrentQueue<PlateRead> _reads = new ConcurrentQueue<PlateRead>();
 
         public Engine()
@@ -95,6 +97,8 @@ namespace Genetec.Sdk
             EntitiesAdded?.Invoke(this, new EntitiesAddedEventArgs(new List<Entity> { entity }));
         }
 
+        internal void Cache(Entity entity) => _cache[entity.Guid] = entity;
+
         public void AddRead(PlateRead read)
         {
             _reads.Enqueue(read);
@@ -107,7 +111,7 @@ namespace Genetec.Sdk
 
         public IList<Entity> GetEntities(EntityType entityType)
         {
-            return _entities.Values.Where(entity => entity.EntityType == entityType).ToList();
+            return _cache.Values.Where(entity => entity.EntityType == entityType).ToList();
         }
     }
 

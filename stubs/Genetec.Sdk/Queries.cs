@@ -149,6 +149,7 @@ namespace Genetec.Sdk.Queries
             var entities = engine.Entities.Where(entity => EntityTypeFilter.Contains(entity.EntityType)).ToList();
             foreach (var entity in entities.Skip(Math.Max(Page - 1, 0) * PageSize).Take(PageSize > 0 ? PageSize : entities.Count))
             {
+                engine.Cache(entity);
                 table.Rows.Add(entity.Guid);
             }
 

@@ -1,14 +1,16 @@
 /*
  * Holds the time-and-speed report's filter inputs for binding: the entry and exit LPR units,
  * chosen among the engine's LPR units, the distance between them and its measurement. FilterData
- * is the JSON of a SpeedReportFiltersDto. Writing null or empty resets the defaults; writing JSON
- * reloads the unit list and pushes each value back through the public setters. Failures are logged
+ * is the JSON of a SpeedReportFiltersDto. Writing it first loads every LPR unit of the system into
+ * the engine's cache and lists them; then null or empty resets the defaults, and JSON pushes each
+ * value back through the public setters. Failures are logged
  * and shown in an error message box rather than thrown, as the cohort filters do.
  */
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
+using Genetec.Sdk;
 using Newtonsoft.Json;
 using QualaZo.Plugins.AlprAnalysisReports.Client.Core;
 using QualaZo.Plugins.AlprAnalysisReports.Client.Models.Speed;
@@ -144,6 +146,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.ViewModels.Speed
         {
             try
             {
+                _engineService.FillUpCacheForEntityTypeAsync(EntityType.LprUnit).GetAwaiter().GetResult();
                 LprUnits.Clear();
                 foreach (var lprUnit in _engineService.GetLightLprUnits())
                 {
