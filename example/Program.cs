@@ -59,7 +59,6 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Example
             }
 
             var pluginGuid = Guid.NewGuid();
-            engine.AddEntity(new Role(pluginGuid, "ALPR analysis reports"));
             var plugin = LoadPlugin();
             plugin.Initialize(engine, pluginGuid);
             if (plugin is IPluginDatabaseSupport databaseSupport)

@@ -122,9 +122,6 @@ namespace Genetec.Sdk.Workspace.Pages.Contents
     {
         protected TilePluginContent(Guid tilePlugin)
         {
-            TilePlugin = tilePlugin;
         }
-
-        public Guid TilePlugin { get; }
     }
 }

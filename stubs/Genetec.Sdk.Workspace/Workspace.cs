@@ -1,11 +1,10 @@
 /*
  * Stand-in for the platform SDK's workspace (not served): the client workspace that loads a
  * module, holds the SDK engine, the registered components (tile view builders, content builders)
- * and the registered page types, and makes a page when the user opens one.
+ * and the registered page types.
  */
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using Genetec.Sdk.Workspace.Pages;
 
@@ -16,7 +15,7 @@ namespace Genetec.Sdk.Workspace
         public Workspace(IEngine sdk)
         {
             Sdk = sdk;
-            Components = new ComponentManager(this);
+            Components = new ComponentManager();
             Pages = new PageManager(this);
         }
 
@@ -45,15 +44,7 @@ namespace Genetec.Sdk.Workspace
 
     public sealed class ComponentManager
     {
-        private readonly Workspace _workspace;
         private readonly List<Component> _components = new List<Component>();
-
-        internal ComponentManager(Workspace workspace)
-        {
-            _workspace = workspace;
-        }
-
-        public IReadOnlyList<Component> Registered => _components;
 
         public void Register(Component component)
         {
@@ -73,8 +64,6 @@ namespace Genetec.Sdk.Workspace
             _workspace = workspace;
         }
 
-        public IEnumerable<PageDescriptor> Descriptors => _descriptors.Values;
-
         /// <summary>Registers a page type with the descriptor that its <see cref="PageAttribute"/> names.</summary>
         public void Register<TPage>()
             where TPage : Page, new()
@@ -88,15 +77,6 @@ namespace Genetec.Sdk.Workspace
             where TPage : Page, new()
         {
             _descriptors.Remove(typeof(TPage));
-        }
-
-        /// <summary>Makes a page of a registered type, as opening its task does.</summary>
-        public Page CreatePage(Guid pageType)
-        {
-            var type = _descriptors.Single(pair => pair.Value.Type == pageType).Key;
-            var page = (Page)Activator.CreateInstance(type);
-            page.Initialize(_workspace);
-            return page;
         }
     }
 }

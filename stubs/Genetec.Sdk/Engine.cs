@@ -94,7 +94,7 @@ namespace Genetec.Sdk
         public void AddEntity(Entity entity)
         {
             _entities[entity.Guid] = entity;
-            EntitiesAdded?.Invoke(this, new EntitiesAddedEventArgs(new List<Entity> { entity }));
+            EntitiesAdded?.Invoke(this, new EntitiesAddedEventArgs());
         }
 
         internal void Cache(Entity entity) => _cache[entity.Guid] = entity;
@@ -129,10 +129,7 @@ namespace Genetec.Sdk
 
     public sealed class SecurityManager
     {
-        private readonly ConcurrentDictionary<SdkPrivilege, bool> _granted = new ConcurrentDictionary<SdkPrivilege, bool>();
-
-        public void GrantPrivilege(SdkPrivilege privilege) => _granted[privilege] = true;
-
-        public bool IsPrivilegeGranted(SdkPrivilege privilege) => _granted.ContainsKey(privilege);
+        /// <summary>The stand-in's user holds no privilege.</summary>
+        public bool IsPrivilegeGranted(SdkPrivilege privilege) => false;
     }
 }

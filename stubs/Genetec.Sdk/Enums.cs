@@ -9,7 +9,6 @@ namespace Genetec.Sdk
         None = 0,
         LprUnit,
         Role,
-        User,
     }
 
     public enum ReportType
@@ -31,7 +30,6 @@ namespace Genetec.Sdk
     public enum Severity
     {
         Information,
-        Warning,
         Error,
     }
 
@@ -44,13 +42,11 @@ namespace Genetec.Sdk
 
     public enum ActivityType
     {
-        None = 0,
         ReportQueried = 14,
     }
 
     public enum ApplicationType
     {
-        None = 0,
         Plugin = 5,
     }
 

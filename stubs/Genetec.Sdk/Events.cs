@@ -3,8 +3,6 @@
  * arguments.
  */
 using System;
-using System.Collections.Generic;
-using Genetec.Sdk.Entities;
 
 namespace Genetec.Sdk
 {
@@ -14,12 +12,6 @@ namespace Genetec.Sdk
 
     public class EntitiesAddedEventArgs : EventArgs
     {
-        public EntitiesAddedEventArgs(IList<Entity> entities)
-        {
-            Entities = entities;
-        }
-
-        public IList<Entity> Entities { get; }
     }
 
     public class EntitiesInvalidatedEventArgs : EventArgs

@@ -14,34 +14,22 @@ namespace Genetec.Sdk
 {
     public sealed class QueryResultsReceivedEventArgs : EventArgs
     {
-        public QueryResultsReceivedEventArgs(int messageId, ReportQueryResults results)
+        public QueryResultsReceivedEventArgs(ReportQueryResults results)
         {
-            MessageId = messageId;
             Results = results;
         }
-
-        public int MessageId { get; }
 
         public ReportQueryResults Results { get; }
     }
 
     public sealed class QueryCompletionReceivedEventArgs : EventArgs
     {
-        public QueryCompletionReceivedEventArgs(int messageId, Guid querySource, Guid systemGuid, bool successful, ReportError error, string errorDetail)
+        public QueryCompletionReceivedEventArgs(bool successful, ReportError error, string errorDetail)
         {
-            MessageId = messageId;
-            QuerySource = querySource;
-            SystemGuid = systemGuid;
             Successful = successful;
             Error = error;
             ErrorDetail = errorDetail;
         }
-
-        public int MessageId { get; }
-
-        public Guid QuerySource { get; }
-
-        public Guid SystemGuid { get; }
 
         public bool Successful { get; }
 
@@ -101,12 +89,12 @@ namespace Genetec.Sdk
 
         public void SendQueryResult(int uniqueId, ReportQueryResults queryResult)
         {
-            QueryResultsReceived?.Invoke(this, new QueryResultsReceivedEventArgs(uniqueId, queryResult));
+            QueryResultsReceived?.Invoke(this, new QueryResultsReceivedEventArgs(queryResult));
         }
 
         public void SendQueryCompleted(int messageId, Guid querySource, Guid systemGuid, bool successful, ReportError error, string errorDetail)
         {
-            QueryCompletionReceived?.Invoke(this, new QueryCompletionReceivedEventArgs(messageId, querySource, systemGuid, successful, error, errorDetail));
+            QueryCompletionReceived?.Invoke(this, new QueryCompletionReceivedEventArgs(successful, error, errorDetail));
         }
     }
 }

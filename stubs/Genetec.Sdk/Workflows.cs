@@ -14,10 +14,6 @@ namespace Genetec.Sdk.Workflows
         private readonly TaskCompletionSource<TResponse> _completion = new TaskCompletionSource<TResponse>();
 
         internal Task<TResponse> Task => _completion.Task;
-
-        public void SetResponse(TResponse response) => _completion.TrySetResult(response);
-
-        public void SetError(Exception error) => _completion.TrySetException(error);
     }
 
     public sealed class RequestManager

@@ -76,7 +76,8 @@ public sealed class TimeAndSpeedService : ITimeAndSpeedService
                     customQuery.QueryTimeout,
                     RetrieveImagesOptions.RetrieveImages)
                 .ConfigureAwait(false);
-            _logger.TracePerformance($"RetrieveReadDataAsync finished in {stopwatch.Elapsed:mm\\:ss\\:fff}");
+            var totalElapsed = stopwatch.Elapsed;
+            _logger.TracePerformance($"RetrieveReadDataAsync finished in {totalElapsed.Minutes:00}:{totalElapsed.Seconds:00}:{totalElapsed.Milliseconds:000}");
 
             // no reads found
             if (dtAllReadData is null)
@@ -92,7 +93,8 @@ public sealed class TimeAndSpeedService : ITimeAndSpeedService
             var lprReads = _dataTableConverter.Convert(dtAllReadData);
             stopwatch.Restart();
             var passages = await Task.Run(() => _vehiclePassageService.FindPassagesWithinCriteria(lprReads, customFilter), token).ConfigureAwait(false);
-            _logger.TracePerformance($"Find all passages finished in {stopwatch.Elapsed:mm\\:ss\\:fff}");
+            totalElapsed = stopwatch.Elapsed;
+            _logger.TracePerformance($"Find all passages finished in {totalElapsed.Minutes:00}:{totalElapsed.Seconds:00}:{totalElapsed.Milliseconds:000}");
 
             if (token.IsCancellationRequested)
             {
