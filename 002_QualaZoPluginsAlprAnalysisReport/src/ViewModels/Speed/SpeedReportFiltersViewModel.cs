@@ -3,8 +3,8 @@
  * chosen among the engine's LPR units, the distance between them and its measurement. FilterData
  * is the JSON of a SpeedReportFiltersDto. Writing it first loads every LPR unit of the system into
  * the engine's cache and lists them; then null or empty resets the defaults, and JSON pushes each
- * value back through the public setters. Failures are logged
- * and shown in an error message box rather than thrown, as the cohort filters do.
+ * value back through the public setters. Failures are logged and shown in an error message box
+ * rather than thrown, as the cohort filters do.
  */
 using System;
 using System.Collections.Generic;
