@@ -129,7 +129,7 @@ namespace Genetec.Sdk
 
     public sealed class SecurityManager
     {
-        /// <summary>The stand-in's user holds no privilege.</summary>
-        public bool IsPrivilegeGranted(SdkPrivilege privilege) => false;
+        /// <summary>The stand-in's user is the platform's administrator and holds every privilege.</summary>
+        public bool IsPrivilegeGranted(SdkPrivilege privilege) => true;
     }
 }
