@@ -76,7 +76,8 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
         {
             var log = new StringWriter();
             var standardError = Console.Error;
-            Console.SetError(TextWriter.Synchronized(log));
+            var writer = TextWriter.Synchronized(log);
+            Console.SetError(writer);
             try
             {
                 using var host = new PluginHost();
@@ -89,7 +90,9 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
 
                 Assert.True(completion.Successful);
                 Assert.Equal(4, rows.Rows.Count);
-                Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains("Could not insert the activity trail"), TimeSpan.FromSeconds(20)), log.ToString());
+                // The synchronized writer locks itself while writing, so the log is read under that lock.
+                string Log() { lock (writer) { return log.ToString(); } }
+                Assert.True(SpinWait.SpinUntil(() => Log().Contains("Could not insert the activity trail"), TimeSpan.FromSeconds(20)), Log());
             }
             finally
             {
