@@ -16,6 +16,7 @@ using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Data;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Database;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataConverters;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers;
+using QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers.DataTables;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Services.ActivityTrails;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Services.Persistence;
 using Xunit;
@@ -72,7 +73,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
         {
             var script = new PluginDatabaseManager().GetSpecificCreationScript("AlprReports");
             var data = new ActivityTrailConverter().ToData(new ActivityTrail { InitiatorEntityName = "operator" });
-            var (insertClause, _) = SqlQueryHelper.BuildInsertClause(data);
+            var (insertClause, parameters) = SqlQueryHelper.BuildInsertClause(data);
 
             Assert.StartsWith("--Create database\nCREATE DATABASE [AlprReports]\nGO\n\n--Switch database\nUSE [AlprReports]\n", script.Replace("\r\n", "\n"));
             Assert.DoesNotContain("DATABASE_NAME", script);
@@ -87,6 +88,23 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
             }
 
             Assert.Equal("(InitiatorEntityId,InitiatorEntityName,Description,CreatedOn,ModifiedOn) VALUES (@1,@2,@3,@4,@5)", insertClause);
+            Assert.Null(parameters[2].Value);
+        }
+
+        [Fact]
+        public void PredicateValuesAndRecordColumnsKeepTheirDatabaseForm()
+        {
+            var predicates = new List<Predicate> { new("Code", Operator.Eq, "AB1".ToCharArray()), new("Day", Operator.Eq, DayOfWeek.Friday) };
+            Assert.Equal(new object[] { "AB1", 5 }, SqlQueryHelper.BuildWhereClause(predicates, null).Item2.Select(parameter => parameter.Value));
+
+            var table = DataTableHelper.CreateDataTable<NullableRecord>(new List<object> { new NullableRecord { Count = 3 }, new NullableRecord() }, new[] { nameof(NullableRecord.Count) });
+            Assert.Equal(typeof(int), table.Columns[nameof(NullableRecord.Count)].DataType);
+            Assert.Equal(new object[] { 3, DBNull.Value }, table.Rows.Cast<DataRow>().Select(row => row[0]));
+        }
+
+        private sealed class NullableRecord
+        {
+            public int? Count { get; set; }
         }
 
         private static ActivityTrailsService CreateService(TrailStore store) =>

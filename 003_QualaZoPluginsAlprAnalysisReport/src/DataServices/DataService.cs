@@ -65,9 +65,9 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
         }
 
         /// <summary>
-        /// Pages through the rows whose Id is among the values in predicate.Value. The values are
-        /// bulk-copied into a temporary table and matched with IN instead of being sent as one SQL
-        /// parameter each. Example: skipResults 20 and maxResults 10 return the rows at positions
+        /// Pages through the rows whose predicate field is among the values in predicate.Value. The
+        /// values are bulk-copied into a temporary table and matched with IN instead of being sent
+        /// as one SQL parameter each. Example: skipResults 20 and maxResults 10 return the rows at positions
         /// 21 to 30 in Id order.
         /// </summary>
         public async Task<IEnumerable<TBusiness>> GetManyByPredicateAsync(uint maxResults, Predicate predicate, uint skipResults)
@@ -129,9 +129,8 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
 
                 // Join and select from list
                 var paginationQuery = $"ORDER BY {nameof(Data.BaseData.Id)} OFFSET {skipResults} ROWS FETCH NEXT {maxResults} ROWS ONLY";
-                // The subquery reads an Id column from the temporary table, whose only column is
-                // predicate.FieldName, so this query works when that field is Id.
-                var whereClause = $"WHERE Id IN (SELECT Id FROM {tempTableName})";
+                // The subquery reads the temporary table's only column, predicate.FieldName.
+                var whereClause = $"WHERE {predicate.FieldName} IN (SELECT {predicate.FieldName} FROM {tempTableName})";
                 var selectQuery = $"SELECT * FROM [{typeof(TBusiness).Name}] {whereClause} {paginationQuery}";
                 // Dapper's QueryAsync buffers by default, so all rows are read before the
                 // temporary table is dropped and the transaction ends.

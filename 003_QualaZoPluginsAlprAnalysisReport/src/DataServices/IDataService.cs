@@ -26,9 +26,9 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
         Task<TBusiness> GetAsync(long id);
 
         /// <summary>
-        /// Returns rows whose Id is among the values listed in predicate.Value, ordered by Id,
-        /// skipping skipResults and returning at most maxResults. Unlike GetListAsync, both limits
-        /// are required, and the list must be non-empty.
+        /// Returns rows whose predicate field is among the values listed in predicate.Value, ordered
+        /// by Id, skipping skipResults and returning at most maxResults. Unlike GetListAsync, both
+        /// limits are required, and the list must be non-empty.
         /// </summary>
         Task<IEnumerable<TBusiness>> GetManyByPredicateAsync(uint maxResults, Predicate predicate, uint skipResults);
 

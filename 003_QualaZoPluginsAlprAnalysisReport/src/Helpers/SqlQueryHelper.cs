@@ -360,28 +360,27 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers
 
         /// <summary>
         /// Text-like types become their string form, DateTime becomes round-trip "O" text and
-        /// byte[] becomes Base64 as in DapperBytesHandler. Numbers pass through as they are. Null
-        /// becomes the four-character string "NULL".
+        /// byte[] becomes Base64 as in DapperBytesHandler. Numbers pass through as they are, enums
+        /// as their underlying number. Null stays null, which Dapper sends as a database null.
         /// </summary>
         private static object BuildValueOnType(object value)
         {
             switch (value)
             {
                 case null:
-                    return "NULL";
+                    return null;
                 case DateTime date:
                     return $"{date:O}";
                 case string _:
                 case Guid _:
                 case bool _:
-                case char[] _:
                 case DateTimeOffset _:
                 case TimeSpan _:
                     return $"{value}";
+                case char[] chars:
+                    return new string(chars);
                 case Enum _:
-                    // Unboxing to byte succeeds only for enums whose underlying type is byte.
-                    // Other enums throw InvalidCastException.
-                    return (byte)value;
+                    return Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
                 case byte[] bytes:
                     return Convert.ToBase64String(bytes) ?? "";
                 default:

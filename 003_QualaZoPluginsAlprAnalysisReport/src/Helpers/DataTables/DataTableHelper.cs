@@ -54,7 +54,8 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers.DataTab
         {
             foreach (var fieldNameAndType in fieldNamesAndTypes)
             {
-                dataTable.Columns.Add(fieldNameAndType.Name, fieldNameAndType.Type);
+                // A DataTable column cannot be Nullable<T>, so it takes T and holds DBNull for null.
+                dataTable.Columns.Add(fieldNameAndType.Name, Nullable.GetUnderlyingType(fieldNameAndType.Type) ?? fieldNameAndType.Type);
             }
         }
 
@@ -76,7 +77,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers.DataTab
 
                 if (prop != null)
                 {
-                    dataRow[columnNameAndType.Name] = prop.GetValue(model);
+                    dataRow[columnNameAndType.Name] = prop.GetValue(model) ?? DBNull.Value;
                 }
             }
 
