@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
+using QualaZo.Plugins.AlprAnalysisReports.Client.Helpers;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Core;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Dto;
+using QualaZo.Plugins.AlprAnalysisReports.Server.Converters;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Entities;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Helpers;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Services.Cohort;
@@ -50,6 +53,36 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
 
             Assert.Equal(new[] { "AAA111", "BEFORE", "AFTER" }, service.ConsolidateAssociations(occurrences, reads, 1).Select(read => read.LicensePlate));
             Assert.Empty(service.ConsolidateAssociations(occurrences, reads, 2));
+        }
+
+        [Fact]
+        public void AReadInTheWindowsOfTwoSightingsIsCountedOnce()
+        {
+            var service = new CohortAssociationsService(new LoggerWrapper(Genetec.Sdk.Diagnostics.Logging.Core.Logger.CreateClassLogger(typeof(ReportRulesTests))));
+            var reads = new List<LprRead> { Read("AAA111", Entry, 100), Read("BETWEEN", Entry, 103), Read("AAA111", Entry, 106) };
+            var occurrences = new Dictionary<string, (int occurrence, IList<int> indexes)>();
+
+            service.FindLprReadAssociations(reads, reads[0], new CohortReportFiltersDto("AAA111", 2, 10), occurrences);
+            service.FindLprReadAssociations(reads, reads[2], new CohortReportFiltersDto("AAA111", 2, 10), occurrences);
+
+            Assert.Equal(new[] { reads[0], reads[2] }, service.ConsolidateAssociations(occurrences, reads, 2));
+        }
+
+        [Fact]
+        public void ADatabaseNullInAReadRowLeavesItsValueEmpty()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Plate", typeof(string));
+            table.Columns.Add("PlateState", typeof(string));
+            table.Columns.Add("LprThumbnailImage", typeof(byte[]));
+            table.Columns.Add("LprImage", typeof(byte[]));
+            table.Columns.Add("ContextImage", typeof(byte[]));
+            table.Rows.Add("AAA111", DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value);
+
+            var read = new DataTableConverter<LprRead>().Convert(table).Single();
+
+            Assert.Equal(("AAA111", null, null), (read.LicensePlate, read.PlateState, read.PlateThumbnailImage));
+            Assert.Equal((null, null, null), (ReadDataHelper.GetLprImage(table), ReadDataHelper.GetContextImage(table), ReadDataHelper.GetPlateState(table)));
         }
 
         [Fact]

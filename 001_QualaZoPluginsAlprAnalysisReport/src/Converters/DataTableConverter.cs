@@ -1,7 +1,7 @@
 /*
  * Maps each DataTable row to a new T by reflection: each public instance property with a
- * ColumnMapping attribute whose column exists gets that row's cell, other properties keep their
- * defaults, and an empty table yields an empty list.
+ * ColumnMapping attribute whose column exists gets that row's cell, other properties and database
+ * nulls keep their defaults, and an empty table yields an empty list.
  */
 using System;
 using System.Collections.Generic;
@@ -33,8 +33,9 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Converters
                     if (columnMapping != null && dataTable.Columns.Contains(columnMapping.Name))
                     {
                         // The cell is assigned without conversion, so its runtime type must match
-                        // the property type.
-                        prop.SetValue(obj, rowInstance[columnMapping.Name]);
+                        // the property type; a database null leaves the property at its default.
+                        var value = rowInstance[columnMapping.Name];
+                        prop.SetValue(obj, value == DBNull.Value ? null : value);
                     }
                 }
 

@@ -29,8 +29,8 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Entities
         public string PlateState { get; set; }
 
         /// <summary>
-        /// Both image properties must receive byte arrays, because the mapper assigns cell values
-        /// without any conversion.
+        /// Both image properties must receive byte arrays or database nulls, because the mapper
+        /// assigns cell values without any conversion.
         /// </summary>
         [ColumnMapping("ContextThumbnailImage")]
         public byte[] ContextThumbnailImage { get; set; }

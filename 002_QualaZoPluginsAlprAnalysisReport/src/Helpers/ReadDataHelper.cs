@@ -1,7 +1,7 @@
 /*
  * Reads the plate image, the context image and the plate state from the first row of a DataTable.
  * The public overloads check the table for null. The private overloads look up each column by its
- * fixed name and cast the cell.
+ * fixed name and cast the cell; a database null gives null.
  */
 namespace QualaZo.Plugins.AlprAnalysisReports.Client.Helpers
 {
@@ -44,21 +44,21 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Helpers
 
         private static byte[] GetLprImage(DataRow row)
         {
-            // The column name must match the table schema exactly, or the indexer throws. A DBNull
-            // cell or a cell of another type makes the cast throw InvalidCastException.
-            return (byte[]) row["LprImage"];
+            // The column name must match the table schema exactly, or the indexer throws. A cell of
+            // another type makes the cast throw InvalidCastException.
+            return row.IsNull("LprImage") ? null : (byte[]) row["LprImage"];
         }
 
         private static byte[] GetContextImage(DataRow row)
         {
-            return (byte[]) row["ContextImage"];
+            return row.IsNull("ContextImage") ? null : (byte[]) row["ContextImage"];
         }
 
         private static string GetPlateState(DataRow row)
         {
-            // Same rules as the image lookups: a missing column throws, and a DBNull or non-string
-            // cell fails the cast.
-            return (string) row["PlateState"];
+            // Same rules as the image lookups: a missing column throws, and a non-string cell fails
+            // the cast.
+            return row.IsNull("PlateState") ? null : (string) row["PlateState"];
         }
     }
 }

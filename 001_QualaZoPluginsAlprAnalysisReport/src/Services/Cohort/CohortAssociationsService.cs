@@ -78,6 +78,12 @@ public sealed class CohortAssociationsService : ICohortAssociationsService
             // ABC123 both count under ABC123.
             if (occurrencePerLicensePlate.TryGetValue(upperInvariantLprAssociation, out var value))
             {
+                // A read inside the windows of two target reads is counted once.
+                if (value.indexes.Contains(foundIndex))
+                {
+                    continue;
+                }
+
                 // The tuple is a copy, so the new count only takes effect when it is written back
                 // below, while the index list is a shared reference and changes in place.
                 ++value.occurrence;
