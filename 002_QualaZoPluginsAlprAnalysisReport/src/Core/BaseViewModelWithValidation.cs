@@ -2,8 +2,9 @@
  * Adds INotifyDataErrorInfo on top of the view model base. A subclass calls ValidateProperty from
  * a setter with a function that returns an error message, or null when the value is valid. The
  * result replaces any earlier error for that property, so each property holds at most one message.
- * A single-slot semaphore serializes each clear, validate and store sequence, and PropertyChanged
- * is raised after every completed validation.
+ * A single-slot semaphore serializes each clear, validate and store sequence, ErrorsChanged is
+ * raised when a property's error is stored or cleared, and PropertyChanged after every completed
+ * validation.
  */
 namespace QualaZo.Plugins.AlprAnalysisReports.Client.Core
 {
@@ -81,8 +82,8 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Core
                 return false;
             }
 
-            // Blocks synchronously. validationFunc and PropertyChanged handlers must not call
-            // ValidateProperty again, because the second Wait would never return.
+            // Blocks synchronously. validationFunc, PropertyChanged and ErrorsChanged handlers must
+            // not call ValidateProperty again, because the second Wait would never return.
             _errorsLock.Wait();
             try
             {
@@ -107,10 +108,11 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Core
 
                 return false;
             }
-            catch
+            catch (Exception ex)
             {
-                // Any exception from validationFunc or from a PropertyChanged handler is swallowed
-                // and reported as false. The property's earlier error has already been cleared.
+                // Any exception from validationFunc or from a PropertyChanged handler is reported
+                // as false, with its message stored as the property's error.
+                AddOrUpdateError(propertyName, ex.Message);
                 return false;
             }
             finally
@@ -137,6 +139,8 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Core
                 // keeps this branch to new keys.
                 _errors.Add(propertyName, new List<string> { errorMessage });
             }
+
+            ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
         }
 
         /// <summary>
@@ -148,6 +152,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Core
             if (_errors.ContainsKey(propertyName))
             {
                 _errors.Remove(propertyName);
+                ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
             }
         }
         #endregion

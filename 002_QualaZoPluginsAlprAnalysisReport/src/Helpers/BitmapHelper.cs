@@ -73,8 +73,9 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Helpers
             }
 
             // The bytes must be in an image format GDI+ can decode; otherwise the Bitmap
-            // constructor throws.
-            using var stream = new MemoryStream(data);
+            // constructor throws. GDI+ reads the stream for the bitmap's whole life, so it stays
+            // open; it holds only managed memory.
+            var stream = new MemoryStream(data);
             return new Bitmap(stream);
         }
     }

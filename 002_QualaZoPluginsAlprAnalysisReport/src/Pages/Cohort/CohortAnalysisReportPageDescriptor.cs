@@ -6,6 +6,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Pages.Cohort
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
 
+    using QualaZo.Plugins.AlprAnalysisReports.Client.Helpers;
     using QualaZo.Plugins.AlprAnalysisReports.Common.Globals;
     using QualaZo.Plugins.AlprAnalysisReports.Common.Properties;
 
@@ -34,10 +35,10 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Pages.Cohort
         public override TaskIconColor IconColor => TaskIconColor.Blue;
 
         /// <inheritdoc cref="PageDescriptor"/>
-        public override ImageSource Icon => Imaging.CreateBitmapSourceFromHBitmap(Resources.Report_cohort_32.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        public override ImageSource Icon => BitmapHelper.ConvertFromBitmapToSource(Resources.Report_cohort_32);
 
         /// <inheritdoc cref="PageDescriptor"/>
-        public override ImageSource Thumbnail => Imaging.CreateBitmapSourceFromHBitmap(Resources.report_cohort_256.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        public override ImageSource Thumbnail => BitmapHelper.ConvertFromBitmapToSource(Resources.report_cohort_256);
         #endregion
 
         #region Methods

@@ -1,3 +1,4 @@
+using QualaZo.Plugins.AlprAnalysisReports.Client.Helpers;
 using QualaZo.Plugins.AlprAnalysisReports.Client.Properties;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Globals;
 using System;
@@ -27,18 +28,10 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Pages.Speed
         public override TaskIconColor IconColor => TaskIconColor.Yellow;
 
         /// <inheritdoc />
-        public override ImageSource Icon =>
-            Imaging.CreateBitmapSourceFromHBitmap(Resources.Report_speed_32.GetHbitmap(),
-                IntPtr.Zero,
-                System.Windows.Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
+        public override ImageSource Icon => BitmapHelper.ConvertFromBitmapToSource(Resources.Report_speed_32);
 
         /// <inheritdoc />
-        public override ImageSource Thumbnail =>
-            Imaging.CreateBitmapSourceFromHBitmap(Resources.report_speed_256.GetHbitmap(),
-                IntPtr.Zero,
-                System.Windows.Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
+        public override ImageSource Thumbnail => BitmapHelper.ConvertFromBitmapToSource(Resources.report_speed_256);
 
         /// <inheritdoc />
         public override bool HasPrivilege() => m_sdk.IsConnected && m_sdk.SecurityManager.IsPrivilegeGranted(SdkPrivilege.PlateReadsReport);
