@@ -18,6 +18,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
     {
         private static readonly Guid Entry = Guid.NewGuid();
         private static readonly Guid Exit = Guid.NewGuid();
+        private static readonly CohortAssociationsService Associations = new CohortAssociationsService(new LoggerWrapper(Genetec.Sdk.Diagnostics.Logging.Core.Logger.CreateClassLogger(typeof(ReportRulesTests))));
 
         private static LprRead Read(string plate, Guid unit, double seconds) =>
             new LprRead { Id = Guid.NewGuid(), LicensePlate = plate, LprUnitId = unit, Timestamp = PluginHost.Start.AddSeconds(seconds) };
@@ -36,7 +37,6 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
         [Fact]
         public void CohortWindowIncludesItsBoundsOnTheTargetsUnitOnly()
         {
-            var service = new CohortAssociationsService(new LoggerWrapper(Genetec.Sdk.Diagnostics.Logging.Core.Logger.CreateClassLogger(typeof(ReportRulesTests))));
             var target = Read("AAA111", Entry, 100);
             var reads = new List<LprRead>
             {
@@ -49,23 +49,22 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Tests
             };
             var occurrences = new Dictionary<string, (int occurrence, IList<int> indexes)>();
 
-            service.FindLprReadAssociations(reads, target, new CohortReportFiltersDto("AAA111", 1, 10), occurrences);
+            Associations.FindLprReadAssociations(reads, target, new CohortReportFiltersDto("AAA111", 1, 10), occurrences);
 
-            Assert.Equal(new[] { "AAA111", "BEFORE", "AFTER" }, service.ConsolidateAssociations(occurrences, reads, 1).Select(read => read.LicensePlate));
-            Assert.Empty(service.ConsolidateAssociations(occurrences, reads, 2));
+            Assert.Equal(new[] { "AAA111", "BEFORE", "AFTER" }, Associations.ConsolidateAssociations(occurrences, reads, 1).Select(read => read.LicensePlate));
+            Assert.Empty(Associations.ConsolidateAssociations(occurrences, reads, 2));
         }
 
         [Fact]
         public void AReadInTheWindowsOfTwoSightingsIsCountedOnce()
         {
-            var service = new CohortAssociationsService(new LoggerWrapper(Genetec.Sdk.Diagnostics.Logging.Core.Logger.CreateClassLogger(typeof(ReportRulesTests))));
             var reads = new List<LprRead> { Read("AAA111", Entry, 100), Read("BETWEEN", Entry, 103), Read("AAA111", Entry, 106) };
             var occurrences = new Dictionary<string, (int occurrence, IList<int> indexes)>();
 
-            service.FindLprReadAssociations(reads, reads[0], new CohortReportFiltersDto("AAA111", 2, 10), occurrences);
-            service.FindLprReadAssociations(reads, reads[2], new CohortReportFiltersDto("AAA111", 2, 10), occurrences);
+            Associations.FindLprReadAssociations(reads, reads[0], new CohortReportFiltersDto("AAA111", 2, 10), occurrences);
+            Associations.FindLprReadAssociations(reads, reads[2], new CohortReportFiltersDto("AAA111", 2, 10), occurrences);
 
-            Assert.Equal(new[] { reads[0], reads[2] }, service.ConsolidateAssociations(occurrences, reads, 2));
+            Assert.Equal(new[] { reads[0], reads[2] }, Associations.ConsolidateAssociations(occurrences, reads, 2));
         }
 
         [Fact]
