@@ -191,7 +191,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Common.Services
                 query.SourceIds.Add(lprUnitId);
             }
 
-            query.TimeRange.SetTimeRange(@from, to);
+            query.TimeRange.SetTimeRange(from, to);
             query.QueryTimeout = readReportTimeoutInMilliSec;
             query.RetrieveImagesOptions = retrieveImagesOptions;
 
@@ -213,7 +213,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Common.Services
         }
 
         public async Task<DataTable> RetrieveReadDataByLicensePlateAsync(
-            string licensePLate,
+            string licensePlate,
             DateTime readTimestamp,
             bool mustRetrieveImages,
             ushort readReportTimeoutInMilliSec)
@@ -230,7 +230,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Common.Services
                 query.SourceIds.Add(lprUnit.Guid);
             }
 
-            query.Plates.Add(licensePLate);
+            query.Plates.Add(licensePlate);
 
             query.RetrieveImagesOptions = mustRetrieveImages
                 ? RetrieveImagesOptions.RetrieveImages

@@ -96,12 +96,12 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Common.Services
         /// <summary>
         /// Searches ALPR reads by license plate number.
         /// </summary>
-        /// <param name="licensePLate">The license plate number to search for.</param>
+        /// <param name="licensePlate">The license plate number to search for.</param>
         /// <param name="readTimestamp">The timestamp of the read.</param>
         /// <param name="mustRetrieveImages">Whether to retrieve associated images.</param>
         /// <param name="readReportTimeoutInMilliSec">Timeout value in milliseconds.</param>
         /// <returns>A DataTable containing the matching ALPR read data.</returns>
-        Task<DataTable> RetrieveReadDataByLicensePlateAsync(string licensePLate, DateTime readTimestamp, bool mustRetrieveImages, ushort readReportTimeoutInMilliSec);
+        Task<DataTable> RetrieveReadDataByLicensePlateAsync(string licensePlate, DateTime readTimestamp, bool mustRetrieveImages, ushort readReportTimeoutInMilliSec);
 
         /// <summary>
         /// Sends a request to a recipient and awaits a response.
