@@ -93,7 +93,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
             try
             {
                 // Create table with clone of business schema, but no data
-                string selectTableName = $"{typeof(TBusiness).Name}";
+                string selectTableName = typeof(TBusiness).Name;
                 // The # prefix makes a local temporary table that only this connection sees, so
                 // concurrent calls on other connections can use the same name.
                 string tempTableName = $"#Select_{selectTableName}";
@@ -254,7 +254,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
                     bulkCopy.DestinationTableName = tempTableName;
                     // Each row is cast to object so the helper receives a List<object>; the data
                     // table's columns follow propertiesToImport.
-                    var dataTable = SqlQueryHelper.CreateDataTable(allData.Select((Func<Data.BaseData, object>)(data => data)).ToList(), propertiesToImport);
+                    var dataTable = SqlQueryHelper.CreateDataTable(allData.Cast<object>().ToList(), propertiesToImport);
 
                     // Write all data directly to the server (insert without the Id property)
                     await bulkCopy.WriteToServerAsync(dataTable.CreateDataReader()).ConfigureAwait(false);
@@ -264,7 +264,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
                 await sqlConnection.ExecuteAsync(
                     $"INSERT INTO [{tableName}] ({string.Join(",", propertiesToImport)}) SELECT * FROM [{tempTableName}]",
                     transaction: transaction)
-                    .ConfigureAwait(false); ;
+                    .ConfigureAwait(false);
 
                 // Drop temporary table
                 await sqlConnection.ExecuteAsync($"DROP TABLE [{tempTableName}]", transaction: transaction).ConfigureAwait(false);
@@ -330,7 +330,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
         /// harmless because IN matches each row once. An empty list creates and drops the table and
         /// deletes nothing.
         /// </summary>
-        public async Task DeleteManyByIdsAsync(IList<long> Ids)
+        public async Task DeleteManyByIdsAsync(IList<long> ids)
         {
             // A single transaction is used to ensure that the database handles one large operation (beneficial especially for logging)
             using var sqlConnection = _databaseManager.DatabaseConfiguration.CreateSqlConnection();
@@ -352,15 +352,15 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
 
                 using (var bulkCopy = new SqlBulkCopy(sqlConnection, SqlBulkCopyOptions.Default, transaction))
                 {
-                    bulkCopy.BatchSize = Ids.Count;
+                    bulkCopy.BatchSize = ids.Count;
                     bulkCopy.DestinationTableName = tempTableName;
 
                     var dataTable = new DataTable();// Create values table to import
                     dataTable.Columns.Add(nameof(Data.BaseData.Id), typeof(long));
                     // Maps the data table column to the temporary table column of the same name.
-                    bulkCopy.ColumnMappings.Add(nameof(Data.BaseData.Id), $"{nameof(Data.BaseData.Id)}");
+                    bulkCopy.ColumnMappings.Add(nameof(Data.BaseData.Id), nameof(Data.BaseData.Id));
 
-                    foreach (var id in Ids)
+                    foreach (var id in ids)
                     {
                         dataTable.Rows.Add(id);
                     }

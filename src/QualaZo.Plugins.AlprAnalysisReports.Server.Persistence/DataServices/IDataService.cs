@@ -85,7 +85,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.DataServices
         /// <summary>
         /// Deletes multiple entries asynchronously
         /// </summary>
-        /// <param name="Ids">The id list to delete</param>
-        Task DeleteManyByIdsAsync(IList<long> Ids);
+        /// <param name="ids">The id list to delete</param>
+        Task DeleteManyByIdsAsync(IList<long> ids);
     }
 }

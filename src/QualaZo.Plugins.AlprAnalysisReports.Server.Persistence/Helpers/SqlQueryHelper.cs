@@ -48,9 +48,9 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers
             tempTableScript.Append("SELECT TOP 0 ");
 
             // Names of all properties to insert.
-            foreach (var propertiesName in propertiesNames)
+            foreach (var propertyName in propertiesNames)
             {
-                tempTableScript.Append(propertiesName).Append(",");
+                tempTableScript.Append(propertyName).Append(",");
             }
 
             // Remove last comma.
@@ -247,7 +247,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers
                 // value's text form.
                 if (p.Operator == Operator.Like)
                 {
-                    value = ReplaceLikeSynthax(value.ToString());
+                    value = ReplaceLikeSyntax(value.ToString());
                 }
 
                 parameters.Add(
@@ -270,7 +270,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers
                     var ppValue = BuildValueOnType(pp.Value);
                     if (pp.Operator == Operator.Like)
                     {
-                        ppValue = ReplaceLikeSynthax(ppValue.ToString());
+                        ppValue = ReplaceLikeSyntax(ppValue.ToString());
                     }
 
                     parameters.Add(
@@ -313,7 +313,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers
                 var value = BuildValueOnType(p.Value);
                 if (p.Operator == Operator.Like)
                 {
-                    value = ReplaceLikeSynthax(value.ToString());
+                    value = ReplaceLikeSyntax(value.ToString());
                 }
 
                 parameters.Add(
@@ -382,7 +382,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers
                 case Enum _:
                     return Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
                 case byte[] bytes:
-                    return Convert.ToBase64String(bytes) ?? "";
+                    return Convert.ToBase64String(bytes);
                 default:
                     return value;
             }
@@ -392,7 +392,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers
         /// Maps ? to the single-character _ and * to %, e.g. "AB?1*" becomes "AB_1%". A literal _
         /// or % in the input passes through and also acts as a wildcard.
         /// </summary>
-        private static string ReplaceLikeSynthax(string input)
+        private static string ReplaceLikeSyntax(string input)
         {
             return input.Replace('?', '_').Replace('*', '%');
         }

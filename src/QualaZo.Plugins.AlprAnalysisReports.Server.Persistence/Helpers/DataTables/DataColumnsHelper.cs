@@ -22,12 +22,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Persistence.Helpers.DataTab
             }
 
             // Parameterless GetProperties also returns public static properties.
-            var columns = new List<FieldNameAndType>(dataType.GetProperties().Select(info =>
-            {
-                string name = info.Name;
-                Type type = info.PropertyType;
-                return new FieldNameAndType(name, type);
-            }));
+            var columns = new List<FieldNameAndType>(dataType.GetProperties().Select(info => new FieldNameAndType(info.Name, info.PropertyType)));
 
             // Two threads can both miss the check and build a list. GetOrAdd keeps the first one
             // stored, so all callers share that instance and must not modify it.
