@@ -10,6 +10,7 @@ using QualaZo.Plugins.AlprAnalysisReports.Common.Core;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Dto;
 using QualaZo.Plugins.AlprAnalysisReports.Common.Extensions;
 using QualaZo.Plugins.AlprAnalysisReports.Server.Entities;
+using QualaZo.Plugins.AlprAnalysisReports.Server.Globals;
 using Light.GuardClauses;
 using LightGuard = Light.GuardClauses.Check;
 
@@ -50,8 +51,8 @@ public sealed class CohortAssociationsService : ICohortAssociationsService
                 read.LprUnitId == targetLprRead.LprUnitId &&
                 read.Timestamp >= minTime &&
                 read.Timestamp <= maxTime &&
-                !read.LicensePlate.Equals("-") &&
-                !read.LicensePlate.CompareInvariant("NOPLATE"))
+                !read.LicensePlate.Equals(AlprGlobals.NoPlate) &&
+                !read.LicensePlate.CompareInvariant(AlprGlobals.LegacyNoPlate))
             .ToList();
         
         stopwatch.Stop();
@@ -95,7 +96,7 @@ public sealed class CohortAssociationsService : ICohortAssociationsService
             else
             {
                 occurrencePerLicensePlate.Add(
-                    potentialAssociation.LicensePlate.ToUpperInvariant(), 
+                    upperInvariantLprAssociation,
                     (1, new List<int> { foundIndex })
                     );
             }

@@ -28,13 +28,13 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Services.Persistence
             _dataService = dataService;
         }
 
-        /// <inheritdoc cref="IRetrievableService{T}" />
+        /// <inheritdoc cref="IQueryService{T}" />
         public Task<T> GetAsync(long id)
         {
             return _dataService.GetAsync(id);
         }
         
-        /// <inheritdoc cref="IRetrievableService{T}" />
+        /// <inheritdoc cref="IQueryService{T}" />
         public Task<IEnumerable<T>> GetManyByPredicateAsync(
             uint maxResults,
             Predicate predicate,
