@@ -35,37 +35,34 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Helpers
             var reportFields = new List<ReportField>();
             // Const fields are public static fields, so they are included. Type.GetFields returns
             // fields in no guaranteed order, and columns come out in whatever order it gives.
-            var modelAttributes = typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static);
+            var modelFields = typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static);
             var resourcesType = typeof(Resources);
 
             // Get all columns of the report model.
-            foreach (var modelAttribute in modelAttributes)
+            foreach (var modelField in modelFields)
             {
                 // Retrieve the report model attribute.
-                if (modelAttribute.GetCustomAttributes().FirstOrDefault(data => data is ReportModelAttribute) is not ReportModelAttribute reportModelAttribute)
+                if (modelField.GetCustomAttributes().FirstOrDefault(data => data is ReportModelAttribute) is not ReportModelAttribute reportModelAttribute)
                 {
                     // A constant without the attribute produces no column.
                     continue;
                 }
 
                 var reportFieldType = reportModelAttribute.ReportFieldType;
-                var isSource = reportModelAttribute.IsSource;
-                var isVisible = reportModelAttribute.IsVisible;
-                var resourceKey = reportModelAttribute.ResourceKey;
                 // ResourceKey is the name of a resources property, for example
                 // nameof(Resources.STE_HEADER_LICENSEPLATE), resolved here to its localized text.
-                var resourcesValue = ResourcesHelper.RetrieveResourceValue(resourcesType, resourceKey);
+                var resourcesValue = ResourcesHelper.RetrieveResourceValue(resourcesType, reportModelAttribute.ResourceKey);
 
                 // GetValue(null) works because the fields are static. For constants declared as
                 // nameof(X), Name equals the field name. When the resource lookup yields null or
                 // empty text, the header falls back to the field name.
                 var reportField = new ReportField
                 {
-                    Name = modelAttribute.GetValue(null).ToString(),
-                    DisplayName = string.IsNullOrEmpty(resourcesValue) ? modelAttribute.Name : resourcesValue,
+                    Name = modelField.GetValue(null).ToString(),
+                    DisplayName = string.IsNullOrEmpty(resourcesValue) ? modelField.Name : resourcesValue,
                     Type = reportFieldType,
-                    IsVisible = isVisible,
-                    IsSource = isSource
+                    IsVisible = reportModelAttribute.IsVisible,
+                    IsSource = reportModelAttribute.IsSource
                 };
 
                 // Report row height and width specific field.

@@ -36,7 +36,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Pages.Speed
         {
             _containerManager = new SpeedReportContainerManager();
 
-            _containerManager.ResolveEngineService().LazyInitialize(GetWorkspace);
+            _containerManager.ResolveEngineService().LazyInitialize(GetEngine);
 
             // Resolved once here. CustomFilter is get-only, so the page keeps the same filter view
             // for its lifetime.
@@ -64,7 +64,7 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.Pages.Speed
             _containerManager?.Dispose();
         }
 
-        private IEngine GetWorkspace()
+        private IEngine GetEngine()
         {
             // Read at call time, so it returns whatever SDK the workspace holds at that moment.
             return Workspace.Sdk;

@@ -6,7 +6,6 @@
  * missing timestamp, a null result or any exception is logged and leaves the content's existing
  * images and read info untouched, and Model is still assigned.
  */
-using System.Data;
 using System.Text;
 using QualaZo.Plugins.AlprAnalysisReports.Client.Core;
 using QualaZo.Plugins.AlprAnalysisReports.Client.Helpers;
@@ -76,12 +75,11 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.ViewModels.Cohort
                 return;
             }
 
-            DataTable readByIdReportResult;
             try
             {
                 // Result blocks the calling thread until the task finishes. A fault inside the
                 // task surfaces as an AggregateException, which the catch below handles.
-                readByIdReportResult = _engineService.RetrieveReadDataByIdAsync(content.AlprUnit, content.ReadId, content.Timestamp.Value, ReadByIdReportTimeoutInMilliSec).Result;
+                var readByIdReportResult = _engineService.RetrieveReadDataByIdAsync(content.AlprUnit, content.ReadId, content.Timestamp.Value, ReadByIdReportTimeoutInMilliSec).Result;
 
                 if (readByIdReportResult == null)
                 {
@@ -103,7 +101,6 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Client.ViewModels.Cohort
             catch (System.Exception ex)
             {
                 _logger.TraceError(ex, $"An error occurred while retrieving read {content.ReadId}. Can't update the images to full res.");
-                return;
             }
         }
 
