@@ -35,13 +35,13 @@ namespace QualaZo.Plugins.AlprAnalysisReports.Server.Containers
             const string serverAssemblyDetectStr = "QualaZo.Plugins.AlprAnalysisReports.Server,";
             Assembly serverAssembly = AppDomain.CurrentDomain
                 .GetAssemblies()
-                .First(ass => ass.FullName.StartsWith(serverAssemblyDetectStr));
+                .First(assembly => assembly.FullName.StartsWith(serverAssemblyDetectStr));
             // Loads the referenced assemblies that share the server name prefix, so their types
             // are scanned as well.
             List<Assembly> referencedAssemblies = Assembly.GetExecutingAssembly()
                 .GetReferencedAssemblies()
-                .Where(ass => ass.FullName.StartsWith("QualaZo.Plugins.AlprAnalysisReports.Server")
-                              && !ass.FullName.Equals(serverAssemblyDetectStr))
+                .Where(assembly => assembly.FullName.StartsWith("QualaZo.Plugins.AlprAnalysisReports.Server")
+                                   && !assembly.FullName.Equals(serverAssemblyDetectStr))
                 .Select(Assembly.Load)
                 .ToList();
             referencedAssemblies.Insert(0, serverAssembly);

@@ -116,14 +116,14 @@ public sealed class CohortAssociationsService : ICohortAssociationsService
         
         foreach (var value in occurrencePerLicensePlate.Values)
         {
-            var (occurrence, ind) = value;
+            var (occurrence, readIndexes) = value;
 
             if (occurrence < minOccurrences)
             {
                 continue;
             }
             
-            indexes.AddRange(ind);
+            indexes.AddRange(readIndexes);
         }
 
         // Sorting returns the reads in their lprReads order. For example, with minOccurrences 2,

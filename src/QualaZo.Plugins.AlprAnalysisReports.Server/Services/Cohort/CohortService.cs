@@ -82,8 +82,8 @@ public sealed class CohortService : ICohortService
             });
             
             // measure performance, retrieves the LPR reads
-            var stopw = new Stopwatch();
-            stopw.Start();
+            var stopwatch = new Stopwatch();
+            stopwatch.Start();
             
             // QueryEntities holds the reader guids, and the end time is the start plus the
             // requested timespan.
@@ -96,8 +96,8 @@ public sealed class CohortService : ICohortService
                     (RetrieveImagesOptions)2)
                 .ConfigureAwait(false);
 
-            stopw.Stop();
-            var totalElapsed = stopw.Elapsed;
+            stopwatch.Stop();
+            var totalElapsed = stopwatch.Elapsed;
             // Durations are logged as minutes:seconds:milliseconds, for example 00:02:045.
             _logger.TracePerformance($"RetrieveReadDataAsync finished in {totalElapsed.Minutes:00}:{totalElapsed.Seconds:00}:{totalElapsed.Milliseconds:000}");
             
@@ -114,23 +114,23 @@ public sealed class CohortService : ICohortService
             }
             
             // measure performance, convert the DataTable to list of models to convert
-            stopw = new Stopwatch();
-            stopw.Start();
+            stopwatch = new Stopwatch();
+            stopwatch.Start();
             
             // Every index stored during the search refers to a position in this list, so the same
             // list must go to both FindLprReadAssociations and ConsolidateAssociations.
             var allLprReadsAsModels = _dataTableConverter.Convert(dtAllReadData);
 
-            stopw.Stop();
-            totalElapsed = stopw.Elapsed;
+            stopwatch.Stop();
+            totalElapsed = stopwatch.Elapsed;
             _logger.TracePerformance($"DataTable converter finished in {totalElapsed.Minutes:00}:{totalElapsed.Seconds:00}:{totalElapsed.Milliseconds:000}");
             
             // get a collection of reads matching our license plate
             var targetsLprReadsList = allLprReadsAsModels
                 .Where(read => read.LicensePlate.CompareInvariant(customFilter.LicensePlate));
 
-            stopw = new Stopwatch();
-            stopw.Start();
+            stopwatch = new Stopwatch();
+            stopwatch.Start();
             
             // extract a filtered list of cohort reads that were read a few seconds before and after the target
             // read the same LP
@@ -158,18 +158,18 @@ public sealed class CohortService : ICohortService
                 }, token);
             }
             
-            stopw.Stop();
-            totalElapsed = stopw.Elapsed;
+            stopwatch.Stop();
+            totalElapsed = stopwatch.Elapsed;
             _logger.TracePerformance($"Find all associations finished in {totalElapsed.Minutes:00}:{totalElapsed.Seconds:00}:{totalElapsed.Milliseconds:000}");
             
-            stopw = new Stopwatch();
-            stopw.Start();
+            stopwatch = new Stopwatch();
+            stopwatch.Start();
             
             // consolidates the associations that matches our search criteria (minimum occurrence)
             var readAssociationsList = _cohortAssociationsService.ConsolidateAssociations(associations, allLprReadsAsModels, customFilter.Occurrences);
             
-            stopw.Stop();
-            totalElapsed = stopw.Elapsed;
+            stopwatch.Stop();
+            totalElapsed = stopwatch.Elapsed;
             _logger.TracePerformance($"Consolidate associations finished in {totalElapsed.Minutes:00}:{totalElapsed.Seconds:00}:{totalElapsed.Milliseconds:000}");
 
             // report cancelled
@@ -178,15 +178,15 @@ public sealed class CohortService : ICohortService
                 return (false, new DataTable());
             }
             
-            stopw = new Stopwatch();
-            stopw.Start();
+            stopwatch = new Stopwatch();
+            stopwatch.Start();
             
             // The searched plate is passed along so that its own reads can be flagged in the
             // table.
             var dtAssociations = ConvertToDataTable(readAssociationsList, customFilter.LicensePlate);
             
-            stopw.Stop();
-            totalElapsed = stopw.Elapsed;
+            stopwatch.Stop();
+            totalElapsed = stopwatch.Elapsed;
             _logger.TracePerformance($"ConvertToDataTable finished in {totalElapsed.Minutes:00}:{totalElapsed.Seconds:00}:{totalElapsed.Milliseconds:000}");
             
             // query returned successfully
